@@ -1,0 +1,37 @@
+using H.Games.BBQCoaster.Scripts.Utilities;
+using UnityEngine;
+
+namespace H.Games.BBQCoaster.Scripts.Paths
+{
+    /// <summary>
+    /// Trigger circle that calls Target.Deactivate when the lead trolley's collider enters it.
+    /// </summary>
+    [RequireComponent(typeof(CircleCollider2D))]
+    public class Deactivator : MonoBehaviour
+    {
+        public IDeactivable Target;
+
+        private CircleCollider2D circleCollider;
+
+        public float Radius => circleCollider.radius;
+
+        private void Awake()
+        {
+            circleCollider = GetComponent<CircleCollider2D>();
+        }
+
+        private void OnTriggerEnter2D(Collider2D other)
+        {
+            if (other.gameObject.CompareTag(TagsManager.LeadTrolley))
+            {
+                Deactivate();
+            }
+        }
+
+        private void Deactivate()
+        {
+            // Target must be assigned before the first trigger.
+            Target.Deactivate();
+        }
+    }
+}
