@@ -1,0 +1,6 @@
+namespace CalsaLio.Development.Implementation.ConfigTabs
+{
+    public class ConfigButtonsPool : InstancePool<ConfigButton>
+    {
+    }
+}

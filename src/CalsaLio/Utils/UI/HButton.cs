@@ -1,0 +1,8 @@
+using UnityEngine.UI;
+
+namespace CalsaLio.Utils.UI
+{
+    public class HButton : Button
+    {
+    }
+}

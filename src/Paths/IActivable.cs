@@ -1,0 +1,7 @@
+namespace H.Games.BBQCoaster.Scripts.Paths
+{
+    public interface IActivable
+    {
+        void Activate();
+    }
+}
