@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace H.Games.BBQCoaster.Scripts.Customizing
 {
@@ -9,6 +10,7 @@ namespace H.Games.BBQCoaster.Scripts.Customizing
 	public class GameCustomizing : MonoBehaviour
 	{
 		[SerializeField] private bool alwaysContinue;
+		[SerializeField] private Button alwaysContinueButton;
 		
 		private UnityAction onAlwaysContinueClicked;
 
@@ -16,6 +18,7 @@ namespace H.Games.BBQCoaster.Scripts.Customizing
 
 		private void Start()
 		{
+			alwaysContinueButton.onClick.AddListener(() => onAlwaysContinueClicked?.Invoke());
 		}
 
 		private void OnEnable()
