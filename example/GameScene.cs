@@ -365,15 +365,19 @@ namespace BBQCoaster.Example
             perfect.With<PerfectDynamicDisplay>().Set("delay", 0.2f).Set("obstacleCenterScoreController", ObstacleScore);
             output.Child("PerfectStatic").With<PerfectStaticDisplay>().Set("delay", 0.2f)
                 .Set("flightScoreController", FlightScore).Set("obstacleCenterScoreController", ObstacleScore);
-            output.Child("CrashBackground").With<CrashBackground>().Set("minShowValue", 0.5f)
-                .Set("playerLandingController", Landing).Set("showable", Showable(output, "CrashFlash"));
-            output.Child("FlashingBackground").With<FlashingBackground>().Set("playerLandingController", Landing)
+            var crash = output.Child("CrashBackground");
+            crash.With<CrashBackground>().Set("minShowValue", 0.5f).Set("playerLandingController", Landing)
+                .Set("showable", Showable(crash, "CrashFlash"));
+            var flashing = output.Child("FlashingBackground");
+            flashing.With<FlashingBackground>().Set("playerLandingController", Landing)
                 .Set("obstacleCenterScoreController", ObstacleScore).Set("showForObstacleBonus", true)
-                .Set("showable", Showable(output, "Flash"));
-            output.Child("HighscoreBackground").With<HighscoreBackground>().Set("scoreController", Score)
-                .Set("showable", Showable(output, "HighscoreFlash"));
-            output.Child("PerfectCircle").With<PerfectCircle>().Set("playerLandingController", Landing)
-                .Set("target", Lead.transform).Set("showable", Showable(output, "Circle"));
+                .Set("showable", Showable(flashing, "Flash"));
+            var highscoreBackground = output.Child("HighscoreBackground");
+            highscoreBackground.With<HighscoreBackground>().Set("scoreController", Score)
+                .Set("showable", Showable(highscoreBackground, "HighscoreFlash"));
+            var circle = output.Child("PerfectCircle");
+            circle.With<PerfectCircle>().Set("playerLandingController", Landing).Set("target", Lead.transform)
+                .Set("showable", Showable(circle, "Circle"));
             output.Child("CrashParticles").With<CrashParticles>().Set("minShowValue", 0.5f)
                 .Set("template", ParticlesTemplate(templates, "CrashParticles")).Set("playerLandingController", Landing)
                 .Set("target", Lead.transform);
@@ -436,7 +440,8 @@ namespace BBQCoaster.Example
         {
             var go = templates.Child("Coin");
             go.With<CircleCollider2D>().isTrigger = true;
-            go.With<SoftCurrencyController>().Set("amount", 1);
+            // Hidden until the manager shows it on a part.
+            go.With<SoftCurrencyController>().Set("amount", 1).enabled = false;
             return go;
         }
 
