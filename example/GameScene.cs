@@ -109,16 +109,19 @@ namespace BBQCoaster.Example
         {
             Host.Clear();
             HApi.Clear();
-            var s = new GameScene();
-            s.CustomConfig = Asset<BBQCoasterCustomConfig>("BBQCoasterCustomConfig")
-                .Set("TimeScaleContinueRatio", 0.5f).Set("NumOfContinueTrolleys", 3)
-                .Set("TimeScale", Map(0, 2000, 1, 2))
-                .Set("CrashAngleToDamage", Map(20, 90, 0, 3))
-                .Set("CrashVelocityToDamage", Map(0, 20, 0.5f, 1.5f));
+            var s = new GameScene { CustomConfig = CustomConfigAsset() };
             HApi.Utils.RegisterConfig(s.CustomConfig);
             s.BuildScene();
             return s;
         }
+
+        /// <summary>The time scale, continue and crash damage values that the platform serves.</summary>
+        public static BBQCoasterCustomConfig CustomConfigAsset() =>
+            Asset<BBQCoasterCustomConfig>("BBQCoasterCustomConfig")
+                .Set("TimeScaleContinueRatio", 0.5f).Set("NumOfContinueTrolleys", 3)
+                .Set("TimeScale", Map(0, 2000, 1, 2))
+                .Set("CrashAngleToDamage", Map(20, 90, 0, 3))
+                .Set("CrashVelocityToDamage", Map(0, 20, 0.5f, 1.5f));
 
         private void BuildScene()
         {

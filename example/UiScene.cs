@@ -4,7 +4,6 @@ using CalsaLio.Config;
 using CalsaLio.Development.Implementation.ConfigTabs;
 using CalsaLio.LetterCollection.API.View.Buttons;
 using CalsaLio.Strange;
-using H.Games.BBQCoaster.Scripts.Configs;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -46,7 +45,7 @@ namespace BBQCoaster.Example
         {
             var (window, buttons, lastFetch, letters) = Build();
             window.Show();
-            window.PopulateConfigs(new AbstractConfig[] { Wiring.Asset<BBQCoasterCustomConfig>("BBQCoasterCustomConfig") });
+            window.PopulateConfigs(new AbstractConfig[] { GameScene.CustomConfigAsset() });
             window.SetLastFetch("2026-12-13 12:00");
             foreach (var button in buttons.GetComponentsInChildren<ConfigButton>())
                 output.WriteLine($"config button '{button.GetComponentsInChildren<Text>()[0].text}' texts: " +
