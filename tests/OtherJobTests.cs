@@ -75,22 +75,34 @@ namespace BBQCoaster.Tests
         }
 
         [Fact]
-        public void PublicHelpersComputeWhatTheirNamesSay()
+        public void AStringVariableHoldsItsText()
         {
             var variable = ScriptableObject.CreateInstance<StringVariable>();
             Assert.Equal("", variable.Value);
             variable.Value = "text";
             Assert.Equal("text", variable.Value);
+        }
 
+        [Fact]
+        public void TheScaleFactorIsTheDevicesDensity()
+        {
             Screen.dpi = 480;
             Assert.Equal(3f, DeviceDisplay.ScaleFactor);
             Screen.dpi = 320;
+        }
 
+        [Fact]
+        public void VectorsRotateCounterClockwiseLeavingTheCallersCopy()
+        {
             var v = new Vector2(2, 0);
             Near(new Vector2(0, 2), v.GetRotated(90));
             Near(new Vector2(-2, 0), v.GetRotatedCopy(180));
             Assert.Equal(new Vector2(2, 0), v);
+        }
 
+        [Fact]
+        public void LayersAndTagsNameTheProjectsOwn()
+        {
             Assert.Equal(LayerMask.NameToLayer("Path"), LayersManager.Path);
             Assert.True(LayersManager.Path >= 8 && LayersManager.Destroyed >= 8 && LayersManager.Path != LayersManager.Destroyed);
             Assert.Equal(new[] { "Lava", "Path", "LeadTrolley", "FollowingTrolley" },
