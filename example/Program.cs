@@ -10,8 +10,12 @@ namespace BBQCoaster.Example
     /// </summary>
     public static class Program
     {
+        /// <summary>Exits with 1 when a script threw, which the engine only logs.</summary>
         public static void Main(string[] args)
         {
+            var exceptions = 0;
+            UnityEngine.Application.logMessageReceived += (message, stack, type) =>
+                exceptions += type == UnityEngine.LogType.Exception ? 1 : 0;
             var scene = args.Length > 0 ? args[0] : "game";
             switch (scene)
             {
@@ -25,6 +29,7 @@ namespace BBQCoaster.Example
                     Ride(GameScene.Build(), Console.In, Console.Out);
                     break;
             }
+            Environment.ExitCode = exceptions > 0 ? 1 : 0;
         }
 
         /// <summary>One host event a line; blank lines and lines starting with # are skipped.</summary>

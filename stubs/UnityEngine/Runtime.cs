@@ -42,13 +42,35 @@ namespace UnityEngine
         public static float dpi { get; set; } = 320f;
     }
 
+    public enum LogType
+    {
+        Error,
+        Assert,
+        Warning,
+        Log,
+        Exception
+    }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+
+        internal static void Log(object message, LogType type)
+        {
+            Console.Error.WriteLine(type == LogType.Log ? $"{message}" : $"{type}: {message}");
+            logMessageReceived?.Invoke($"{message}", "", type);
+        }
+    }
+
     public static class Debug
     {
-        public static void Log(object message) => Console.Error.WriteLine(message);
+        public static void Log(object message) => Application.Log(message, LogType.Log);
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => Log("Warning: " + message);
-        public static void LogError(object message) => Log("Error: " + message);
-        public static void LogException(Exception exception) => Log("Exception: " + exception);
+        public static void LogWarning(object message) => Application.Log(message, LogType.Warning);
+        public static void LogError(object message) => Application.Log(message, LogType.Error);
+        public static void LogException(Exception exception) => Application.Log(exception, LogType.Exception);
     }
 
     public static class LayerMask
