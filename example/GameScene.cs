@@ -87,16 +87,13 @@ namespace BBQCoaster.Example
         public FakeTarget FakeTarget;
         public BackgroundThemeController Themes;
         public BackgroundTheme[] ThemeItems;
-        public DayNightCycleController DayNight;
         public GameObject Sun;
         public HorizontalBodyFollower BodyFollower;
         public Follower Follower;
         public ItemShaker Shaker;
         public ProgressBar HealthBar;
-        public Text IncreasedScoreText;
         public Text PerfectText;
         public Animator HighscoreAnimator;
-        public GameObject LavaCrashTemplate;
 
         private readonly List<Collider2D> touchedTrack = new List<Collider2D>();
         private int soundsReported;
@@ -324,7 +321,7 @@ namespace BBQCoaster.Example
             Sun = sky.Child("Sun");
             var dayNightConfig = Asset<DayNightCycleConfig>("DayNightCycleConfig").Set("enabled", true)
                 .Set("rotationSpeed", 0.1f).Set("radius", 15f).Set("initialAngle", 1f).Set("smoothSpeed", 5f);
-            DayNight = sky.With<DayNightCycleController>().Set("config", dayNightConfig)
+            sky.With<DayNightCycleController>().Set("config", dayNightConfig)
                 .Set("target", Lead.gameObject).Set("sun", Sun).Set("moon", sky.Child("Moon"));
             scenery.Child("Mountains").With<HorizontalFollower>().Set("target", Lead.transform).Set("width", 30f);
             BodyFollower = scenery.Child("Hills").With<HorizontalBodyFollower>().Set("moveFactor", 0.5f)
@@ -355,7 +352,7 @@ namespace BBQCoaster.Example
             output.Child("HealthDisplay").With<PlayerHealthDisplay>().Set("progressBar", HealthBar)
                 .Set("playerHealthController", Health);
             var increased = output.Child("IncreasedScore");
-            IncreasedScoreText = increased.With<Text>();
+            increased.With<Text>();
             increased.With<IncreasedScoreDisplay>().Set("perfectColor", Color.red)
                 .Set("flightScoreController", FlightScore).Set("loopedScoreController", LoopedScore);
             output.Child("IncreasingScore").With<IncreasingScoreDisplay>().Set("perfectColor", Color.red)
@@ -384,10 +381,10 @@ namespace BBQCoaster.Example
             output.Child("CrashParticles").With<CrashParticles>().Set("minShowValue", 0.5f)
                 .Set("template", ParticlesTemplate(templates, "CrashParticles")).Set("playerLandingController", Landing)
                 .Set("target", Lead.transform);
-            LavaCrashTemplate = ParticlesTemplate(templates, "LavaCrashParticles");
-            LavaCrashTemplate.transform.GetChild(0).gameObject.With<ColorSwitcher>()
+            var lavaCrash = ParticlesTemplate(templates, "LavaCrashParticles");
+            lavaCrash.transform.GetChild(0).gameObject.With<ColorSwitcher>()
                 .Set("colors", new[] { Color.red, Color.white }).Set("scoreInterval", 200);
-            output.Child("LavaCrashParticles").With<LavaCrashParticles>().Set("template", LavaCrashTemplate)
+            output.Child("LavaCrashParticles").With<LavaCrashParticles>().Set("template", lavaCrash)
                 .Set("scoreController", Score).Set("lavas", new[] { Lava });
             var sparks = Lead.gameObject.Child("Sparks");
             sparks.With<SparksController>().Set("showType", 2).Set("rateOverTime", Range(0, 50))
