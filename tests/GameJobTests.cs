@@ -20,16 +20,6 @@ namespace BBQCoaster.Tests
             game.Path.FirstPart.FirstSegment.RealPosition + game.Continue.Get<Vector3>("startOffset") +
             game.Continue.FollowTrolleySpacing1;
 
-        private static Vector2 Fly(BBQCoaster.Example.GameScene game, int groundFrames)
-        {
-            game.Ground();
-            game.Hold(true);
-            game.Frames(groundFrames);
-            game.Hold(false);
-            game.Air();
-            return game.Lead.velocity;
-        }
-
         [Fact]
         public void StartPlacesTheTrolleysAtTheTrackStartWithSpringsAtRest()
         {

@@ -71,11 +71,7 @@ namespace BBQCoaster.Tests
 
         private static void Fly(GameScene game)
         {
-            game.Ground();
-            game.Hold(true);
-            game.Frames(30);
-            game.Hold(false);
-            game.Air();
+            Helpers.Fly(game, 30);
             game.Lead.position += new Vector2(0, 20);
             game.Frames(60);
         }

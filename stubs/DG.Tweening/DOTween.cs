@@ -4,7 +4,6 @@
 // tweens on one timeline.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -38,7 +37,6 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal bool relative;
         internal bool started;
-        internal bool inSequence;
         private float elapsed;
 
         /// <summary>One loop's length; with loops, all of them (forever counts as one).</summary>
@@ -109,7 +107,7 @@ namespace DG.Tweening
 
         public Sequence Insert(float atPosition, Tween tween)
         {
-            tween.inSequence = true;
+            DOTween.Remove(tween);
             items.Add((atPosition, tween));
             duration = Math.Max(duration, atPosition + tween.duration);
             return this;
@@ -142,7 +140,7 @@ namespace DG.Tweening
         {
             private void Update()
             {
-                foreach (var tween in tweens.Where(t => !t.inSequence).ToArray())
+                foreach (var tween in tweens.ToArray())
                 {
                     if (!tween.Advance(Time.deltaTime))
                         tweens.Remove(tween);
@@ -167,6 +165,9 @@ namespace DG.Tweening
             }
             tweens.Add(tween);
         }
+
+        /// <summary>A sequence plays the tweens put into it, so the runner leaves them.</summary>
+        internal static void Remove(Tween tween) => tweens.Remove(tween);
 
         public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
             new Tweener(getter, setter, endValue, duration);
