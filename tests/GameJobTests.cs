@@ -48,8 +48,11 @@ namespace BBQCoaster.Tests
             var firstStart = parts[0].Start.x;
             Assert.True(parts.Last().Start.x - game.Lead.position.x >= visible);
 
-            game.Lead.position += new Vector2(150, 0);
-            game.Frames(600);
+            for (var i = 0; i < 2; i++)
+            {
+                game.Lead.position += new Vector2(150, 0);
+                game.Frames(600);
+            }
 
             parts = game.Path.Get<List<Part>>("parts");
             for (var i = 1; i < parts.Count; i++)
@@ -58,6 +61,13 @@ namespace BBQCoaster.Tests
             Assert.True(parts[0].End.x >= game.Lead.position.x - visible);
             Assert.True(parts.Last().Start.x - game.Lead.position.x >= visible);
             Assert.Equal(parts.Sum(p => p.Segments.Length), game.PathSegments().Length);
+            // Loops' activators and deactivators go back to their factories with their parts.
+            var activators = game.Root.GetComponentsInChildren<ActivatorFactory>()[0];
+            var deactivators = game.Root.GetComponentsInChildren<DeactivatorFactory>()[0];
+            Assert.Equal(game.Root.GetComponentsInChildren<Activator>(true).Length,
+                parts.Sum(p => p.Activators.Length) + activators.Get<List<Activator>>("pool").Count);
+            Assert.Equal(game.Root.GetComponentsInChildren<Deactivator>(true).Length,
+                parts.Sum(p => p.Deactivators.Length) + deactivators.Get<List<Deactivator>>("pool").Count);
         }
 
         [Fact]
@@ -109,9 +119,9 @@ namespace BBQCoaster.Tests
         {
             var game = Game();
             var shown = 0;
-            var multiplier = 0;
+            var perfects = new List<int>();
             game.FlightScore.OnScoreUpdated += score => shown = score > 0 ? score : shown;
-            game.FlightScore.OnPerfectScored += (score, times) => multiplier = times;
+            game.FlightScore.OnPerfectScored += (score, times) => perfects.Add(times);
             var velocity = Fly(game, 30);
             game.Lead.position += new Vector2(0, 20);
             game.Frames(60);
@@ -120,11 +130,21 @@ namespace BBQCoaster.Tests
 
             var normal = velocity.normalized.GetRotated(90);
             game.Land(normal.x, normal.y);
+            var first = shown;
+            // A new flight that starts while the perfect points still count up keeps its own points.
+            game.Frames(5);
+            game.Ground();
+            game.Air();
             game.Frames(60);
 
-            Assert.Equal(2, multiplier);
-            Assert.InRange(game.Score.Score, 2 * shown - 1, 2 * shown + 1);
+            Assert.Equal(new[] { 2 }, perfects);
+            Assert.InRange(game.Score.Score, 2 * first - 1, 2 * first + 1);
             Assert.Equal(game.Score.Score, HApi.Gameplay.CurrentScore);
+            Assert.True(shown >= first);
+            var banked = game.Score.Score;
+            normal = velocity.normalized.GetRotated(16).GetRotated(90);
+            game.Land(normal.x, normal.y);
+            Assert.Equal(banked + shown, game.Score.Score);
         }
 
         [Fact]

@@ -38,6 +38,16 @@ namespace BBQCoaster.Tests
             health.Kill();
             health.Kill();
             Assert.Equal(2, died);
+
+            // Death by damage that leaves part of a step: a later crash or kill reports nothing.
+            var stepped = Make<PlayerHealthController>(("maxHealth", 5f), ("healthStep", 2f));
+            stepped.OnPlayerDied += () => died++;
+            stepped.Damage(4.5f);
+            Assert.Equal(1, stepped.Health);
+            stepped.Damage(3f);
+            stepped.Kill();
+            Assert.Equal(3, died);
+            Assert.Equal(1, stepped.Health);
         }
 
         [Fact]
@@ -190,6 +200,7 @@ namespace BBQCoaster.Tests
             game.Frames(5);
             Assert.True(dives > 0);
             Assert.True(game.Lead.velocity.y < 0);
+            Near(10, game.Lead.velocity.magnitude);
             game.Hold(false);
             game.Frames(1);
 

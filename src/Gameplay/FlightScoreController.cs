@@ -140,7 +140,9 @@ namespace H.Games.BBQCoaster.Scripts.Gameplay
 			// With a flight score of 30 and a multiplier of 2, the shown count rises from 30 to 60
 			// during perfectDuration.
 			var perfectScore = flightScore * perfectScoreMultiplier;
-			OnPerfectScored?.Invoke(Mathf.RoundToInt(flightScore), perfectScoreMultiplier);
+			// The count-up keeps its own value, so a new flight started meanwhile scores from zero.
+			float shownScore;
+			flightScore = 0;
 			
 			yield return perfectDelayEnumerator;
 			
@@ -149,24 +151,24 @@ namespace H.Games.BBQCoaster.Scripts.Gameplay
 			{
 				// Intermediate values are for display only; the score is banked once, after the
 				// loop.
-				flightScore = Mathf.FloorToInt(Mathf.Lerp(defaultScore, perfectScore, updateTime / perfectDuration));
-				OnPerfectScoreUpdated?.Invoke(Mathf.RoundToInt(flightScore));
+				shownScore = Mathf.FloorToInt(Mathf.Lerp(defaultScore, perfectScore, updateTime / perfectDuration));
+				OnPerfectScoreUpdated?.Invoke(Mathf.RoundToInt(shownScore));
 				
 				yield return perfectIntervalEnumerator;
 				
 				updateTime += perfectInterval;
 			}
 
-			flightScore = perfectScore;
+			shownScore = perfectScore;
 			// Banks the full multiplied amount in one call.
-			scoreController.IncreaseScore(Mathf.RoundToInt(flightScore));
-			OnPerfectScoreUpdated?.Invoke(Mathf.RoundToInt(flightScore));
+			scoreController.IncreaseScore(Mathf.RoundToInt(shownScore));
+			OnPerfectScoreUpdated?.Invoke(Mathf.RoundToInt(shownScore));
 			
 			// Shows the final value for one more interval before clearing it.
 			yield return perfectIntervalEnumerator;
 
-			flightScore = 0;
-			OnPerfectScoreUpdated?.Invoke(Mathf.RoundToInt(flightScore));
+			shownScore = 0;
+			OnPerfectScoreUpdated?.Invoke(Mathf.RoundToInt(shownScore));
 		}
 
 		/// <summary>

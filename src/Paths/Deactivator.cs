@@ -22,7 +22,8 @@ namespace H.Games.BBQCoaster.Scripts.Paths
 
         private void OnTriggerEnter2D(Collider2D other)
         {
-            if (other.gameObject.CompareTag(TagsManager.LeadTrolley))
+            // Trigger messages reach disabled behaviours too, so a pooled item stays quiet.
+            if (enabled && other.gameObject.CompareTag(TagsManager.LeadTrolley))
             {
                 Deactivate();
             }

@@ -131,6 +131,8 @@ namespace H.Games.BBQCoaster.Scripts.Paths
                 var part = parts[0];
                 if (CanRemovePart(part))
                 {
+                    activatorFactory.Return(part.Activators);
+                    deactivatorFactory.Return(part.Deactivators);
                     segmentPool.ReturnSegments(part.Segments);
                     parts.RemoveAt(0);
                 }

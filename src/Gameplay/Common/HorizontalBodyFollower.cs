@@ -59,7 +59,7 @@ namespace H.Games.BBQCoaster.Scripts.Gameplay.Common
 			}
 			else if (target.position.x + shift.x - transform.position.x < -widthRatio * width)
 			{
-				transform.position -= Vector3.right * width * widthRatio * 2 + shift;
+				transform.position -= Vector3.right * width * widthRatio * 2 - shift;
 			}
 			else
 			{

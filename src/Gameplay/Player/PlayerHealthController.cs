@@ -43,7 +43,7 @@ namespace H.Games.BBQCoaster.Scripts.Gameplay.Player
         {
             // Only the first Kill on a living player fires the events, so death is not reported
             // twice.
-            if (health > Mathf.Epsilon)
+            if (!dead && health > Mathf.Epsilon)
             {
                 health = 0;
                 if (OnPlayerHealthUpdated != null)
@@ -56,7 +56,7 @@ namespace H.Games.BBQCoaster.Scripts.Gameplay.Player
 
         public void Damage(float damage)
         {
-            if (health > Mathf.Epsilon)
+            if (!dead && health > Mathf.Epsilon)
             {
                 damage = GetNormalizedDamage(damage);
                 if (damage > Mathf.Epsilon)

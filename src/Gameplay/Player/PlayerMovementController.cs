@@ -61,7 +61,9 @@ namespace H.Games.BBQCoaster.Scripts.Gameplay.Player
             else if(!playerViewController.IsUpSideDown())
             {
                 var velocity = rigidBody.velocity.magnitude;
-                ApplyForce(flyDownDirection, flyDownForce);
+                // Changes the velocity at once, as the force would over one physics step, so the
+                // speed below can be restored.
+                rigidBody.velocity += flyDownDirection * flyDownForce * Time.deltaTime * Time.fixedDeltaTime / rigidBody.mass;
                 // Restores the old speed, so the dive only bends the direction of travel.
                 rigidBody.velocity = rigidBody.velocity.normalized*velocity;
                 if(OnFlyDownForceApplied != null)
@@ -106,7 +108,7 @@ namespace H.Games.BBQCoaster.Scripts.Gameplay.Player
             {
                 // Pushes against backward motion in proportion to speed, slowing it rather than
                 // reversing it at once.
-                ApplyForce(-rigidBody.velocity, slowingFactorForBackwardMovement * rigidBody.velocity.magnitude);
+                ApplyForce(-rigidBody.velocity.normalized, slowingFactorForBackwardMovement * rigidBody.velocity.magnitude);
             }
         }
     }
