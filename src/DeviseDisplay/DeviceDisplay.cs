@@ -14,12 +14,8 @@ namespace DeviseDisplay
         {
             get
             {
-                float scaleFactor = 1;
-
                 // Read from DisplayMetricsAndroid.Density on every access; nothing is cached.
-                scaleFactor = DisplayMetricsAndroid.Density;
-                
-                return scaleFactor;
+                return DisplayMetricsAndroid.Density;
             }
         }
     }

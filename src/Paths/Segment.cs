@@ -118,8 +118,7 @@ namespace H.Games.BBQCoaster.Scripts.Paths
             // Points from the second point back to the first, so the start decorator faces outward
             // from the track.
             var diff = lineRenderer.GetPosition(0) - lineRenderer.GetPosition(1);
-            var result = Mathf.Atan2(diff.y, diff.x);
-            return result;
+            return Mathf.Atan2(diff.y, diff.x);
         }
 
         public void InitEndDecorator()
@@ -137,9 +136,7 @@ namespace H.Games.BBQCoaster.Scripts.Paths
             // Needs at least two line points.
             var diff = lineRenderer.GetPosition(lineRenderer.positionCount - 1) -
                        lineRenderer.GetPosition(lineRenderer.positionCount - 2);
-            var result = Mathf.Atan2(diff.y, diff.x);
-
-            return result;
+            return Mathf.Atan2(diff.y, diff.x);
         }
 
         public void SetMaterial(Material material)

@@ -22,15 +22,13 @@ namespace H.Games.BBQCoaster.Scripts.Paths
 
         public Segment CreateLine(Vector3 start, Vector3 end)
         {
-            var segment = CreateSegment(new[] { start, end }, false);
-            return segment;
+            return CreateSegment(new[] { start, end }, false);
         }
 
         public Segment CreateRamp(Vector3 start, Vector3 end, float stiffness)
         {
             var midRampPosition = CalculateMidRampPosition(start, end, stiffness);
-            var segment = CreateSegment(new[] { start, midRampPosition, end }, false);
-            return segment;
+            return CreateSegment(new[] { start, midRampPosition, end }, false);
         }
 
         /// <summary>
@@ -66,8 +64,7 @@ namespace H.Games.BBQCoaster.Scripts.Paths
             var level3Point = end + Vector3.left * xOff * stiffness;
             var level4Point = end + Vector3.left * xOff * stiffness * 0.5f;
 
-            var segment = CreateSegment(new[] { start, level1Point, level2Point, level3Point, level4Point, end }, true);
-            return segment;
+            return CreateSegment(new[] { start, level1Point, level2Point, level3Point, level4Point, end }, true);
         }
 
         public Segment CreateCurve(Vector3 start, Vector3 end, float startAngle, float endAngle, float stiffness)
@@ -78,8 +75,7 @@ namespace H.Games.BBQCoaster.Scripts.Paths
             var startControlPoint = start + (Vector3)UnityEngine.Vector2.right.GetRotated(startAngle) * distance * stiffness * 0.5f;
             var endControlPoint = end + (Vector3)UnityEngine.Vector2.left.GetRotated(endAngle) * distance * stiffness * 0.5f;
 
-            var segment = CreateSegment(new[] { start, startControlPoint, endControlPoint, end }, true);
-            return segment;
+            return CreateSegment(new[] { start, startControlPoint, endControlPoint, end }, true);
         }
 
         private Segment CreateSegment(Vector3[] controlPoints, bool addJoinPoints)
@@ -206,18 +202,16 @@ namespace H.Games.BBQCoaster.Scripts.Paths
 
         private Segment CreateObstacleCurve(Vector3[] controlPoints)
         {
-            var segment = CreateObstacleSegment(controlPoints);
-            return segment;
+            return CreateObstacleSegment(controlPoints);
         }
 
 
         private Segment CreateObstacleSegment(Vector3[] controlPoints)
         {
-            var points = controlPoints;
-            var linePoints = GetLineRendererPoints(points, false);
+            var linePoints = GetLineRendererPoints(controlPoints, false);
 
             var segment = segmentPool.FetchObstacleSegment();
-            segment.Init(linePoints, GetEdgeColliderPoints(points));
+            segment.Init(linePoints, GetEdgeColliderPoints(controlPoints));
             return segment;
         }
     }

@@ -23,8 +23,7 @@ namespace H.Games.BBQCoaster.Scripts.Gameplay.Currencies
 			for (var i = 0; i < poolSize; i++)
 			{
 				var go = Instantiate(template, transform);
-				var value = go.GetComponent<SoftCurrencyController>();
-				items[i] = value;
+				items[i] = go.GetComponent<SoftCurrencyController>();
 			}
 		}
 

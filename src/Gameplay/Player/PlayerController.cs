@@ -202,9 +202,8 @@ namespace H.Games.BBQCoaster.Scripts.Gameplay.Player
             var pathNormal = GetPathNormal(checkDirection);
             if (pathNormal != Vector2.zero)
             {
-                var rotation = PathDirectionRotation;
-                var cos = Mathf.Cos(Mathf.Deg2Rad * rotation);
-                var sin = Mathf.Sin(Mathf.Deg2Rad * rotation);
+                var cos = Mathf.Cos(Mathf.Deg2Rad * PathDirectionRotation);
+                var sin = Mathf.Sin(Mathf.Deg2Rad * PathDirectionRotation);
                 float newX = pathNormal.x * cos - sin * pathNormal.y;
                 float newY = sin * pathNormal.x + cos * pathNormal.y;
                 pathNormal.x = newX;
