@@ -63,15 +63,15 @@ namespace H.Games.BBQCoaster.Scripts.Output
             // state.
             var container = CFX_SpawnSystem.GetNextObject(template, true);
 
-            var coloredTextures = container.GetComponentsInChildren<ColorSwitcher>();
-            foreach (var coloredTexture in coloredTextures)
+            var switchers = container.GetComponentsInChildren<ColorSwitcher>();
+            foreach (var switcher in switchers)
             {
-                var particleSystem = coloredTexture.GetComponent<ParticleSystem>();
+                var particleSystem = switcher.GetComponent<ParticleSystem>();
 
                 // The score controller is assigned before UpdateColor so the colour follows the
                 // current score.
-                coloredTexture.ScoreController = scoreController;
-                coloredTexture.UpdateColor();
+                switcher.ScoreController = scoreController;
+                switcher.UpdateColor();
                 particleSystem.Play();
             }
 

@@ -148,12 +148,12 @@ namespace H.Games.BBQCoaster.Scripts.Paths
         /// <summary>
         /// Line and sprite renderers are mutually exclusive; true shows the line, false the sprite.
         /// </summary>
-        private void UseMaterial(bool b)
+        private void UseMaterial(bool useMaterial)
         {
-            lineRenderer.enabled = b;
+            lineRenderer.enabled = useMaterial;
             if (spriteRenderer != null)
             {
-                spriteRenderer.enabled = !b;
+                spriteRenderer.enabled = !useMaterial;
             }
         }
 
